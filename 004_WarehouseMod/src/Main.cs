@@ -1,0 +1,26 @@
+using HarmonyLib;
+using TaleWorlds.CampaignSystem;
+using TaleWorlds.Core;
+using TaleWorlds.MountAndBlade;
+using WarehouseMod.CampaignBehavior;
+
+namespace WarehouseMod
+{
+    public class Main : MBSubModuleBase
+    {
+        protected override void OnGameStart(Game game, IGameStarter gameStarterObject)
+        {
+            // Patches and behaviour are only set up for campaign games.
+            if (!(game.GameType is Campaign))
+            {
+                return;
+            }
+
+            // Patching repeats on every campaign start in the same session.
+            new Harmony("WarehouseMod.patcher").PatchAll();
+
+            CampaignGameStarter campaignGameStarter = (CampaignGameStarter)gameStarterObject;
+            campaignGameStarter.AddBehavior(new WarehouseCampaignBehavior());
+        }
+    }
+}
