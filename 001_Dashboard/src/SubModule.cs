@@ -45,11 +45,13 @@ namespace Dashboard
                 campaignGameStarter.AddModel(new CustomMarriageModel());
                 campaignGameStarter.AddModel(new CustomPregnancyModel());
                 campaignGameStarter.AddModel(new CustomBattleRewardModel());
+                campaignGameStarter.AddModel(new CustomPartyMoraleModel());
             }
             // PatchAll applies every Harmony patch class in this assembly, so the patches are
-            // active only after the first game start.
+            // active only after the first game start; a later game start patches nothing twice.
             Harmony harmony = new Harmony("lorleTro");
-            harmony.PatchAll();
+            if (!Harmony.HasAnyPatches("lorleTro"))
+                harmony.PatchAll();
         }
         public override void BeginGameStart(Game game)
         {
