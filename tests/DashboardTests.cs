@@ -58,6 +58,14 @@ namespace Tests
         }
 
         [Fact]
+        public void DashboardMovieShowsKingdomLabelAndSorts()
+        {
+            string output = Game.Run("001_Dashboard", "click ExecuteSortByName");
+            Assert.Contains("== Movie Dashboard ==\n  KingdomNameText: Kingdom\n", output);
+            Assert.EndsWith("CustomViewModel::ExecuteSortByName\n", output);
+        }
+
+        [Fact]
         public void AltKeysListArmiesRichestHeroesAndWars()
         {
             string output = Game.Run("001_Dashboard", "new", "keys D1", "keys D2", "keys LeftAlt D1", "keys LeftAlt D2");

@@ -26,6 +26,11 @@ namespace Dashboard
         /// </summary>
         private SortControllerViewModel _sortControllerViewModel;//排序控制器
 
+        public CustomViewModel()
+        {
+            RefreshValues();
+        }
+
         public override void OnFinalize()
         {
             base.OnFinalize();

@@ -6,6 +6,7 @@ using TaleWorlds.CampaignSystem;
 using TaleWorlds.CampaignSystem.Actions;
 using TaleWorlds.Library;
 using TaleWorlds.MountAndBlade;
+using TaleWorlds.Engine.Screens;
 using TaleWorlds.ObjectSystem;
 using TaleWorlds.CampaignSystem.SandBox.GameComponents.Map;
 using Dashboard.GameModel;
@@ -32,6 +33,7 @@ namespace Dashboard
         {
             InformationManager.DisplayMessage(new InformationMessage("Event::OnBeforeInitialModuleScreenSetAsRoot"));
             base.OnBeforeInitialModuleScreenSetAsRoot();
+            ScreenManager.AddGlobalLayer(new CustomGlobalLayer(), true);
         }
         protected override void OnGameStart(Game game, IGameStarter gameStarterObject)
         {
