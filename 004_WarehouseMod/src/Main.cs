@@ -16,8 +16,9 @@ namespace WarehouseMod
                 return;
             }
 
-            // Patching repeats on every campaign start in the same session.
-            new Harmony("WarehouseMod.patcher").PatchAll();
+            // Patching happens once a session, however many campaigns start in it.
+            if (!Harmony.HasAnyPatches("WarehouseMod.patcher"))
+                new Harmony("WarehouseMod.patcher").PatchAll();
 
             CampaignGameStarter campaignGameStarter = (CampaignGameStarter)gameStarterObject;
             campaignGameStarter.AddBehavior(new WarehouseCampaignBehavior());

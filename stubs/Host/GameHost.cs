@@ -24,6 +24,7 @@ using TaleWorlds.Core;
 using TaleWorlds.Engine.GauntletUI;
 using TaleWorlds.Engine.Screens;
 using TaleWorlds.InputSystem;
+using TaleWorlds.Library;
 using TaleWorlds.Localization;
 using TaleWorlds.MountAndBlade;
 using TaleWorlds.SaveSystem;
@@ -367,7 +368,7 @@ public class GameHost
     /// <summary>Prints every shown movie's bound texts and buttons.</summary>
     private void ShowMovies()
     {
-        foreach (GauntletMovie movie in Movies())
+        foreach (var movie in Movies())
         {
             Print("== Movie " + movie.MovieName + " ==");
             foreach (XAttribute attribute in movie.Prefab.Descendants().Attributes())
@@ -378,12 +379,12 @@ public class GameHost
         }
     }
 
-    private static IEnumerable<GauntletMovie> Movies() => ScreenManager.GlobalLayers.Select(l => l.Layer).OfType<GauntletLayer>().SelectMany(l => l.Movies);
+    private static IEnumerable<(string MovieName, XDocument Prefab, ViewModel DataSource)> Movies() => ScreenManager.GlobalLayers.Select(l => l.Layer).OfType<GauntletLayer>().SelectMany(l => l.Movies);
 
     private void Click(string command)
     {
-        GauntletMovie movie = Movies().FirstOrDefault(m => m.Prefab.Descendants().Any(e => (string)e.Attribute("Command.Click") == command));
-        if (movie == null)
+        var movie = Movies().FirstOrDefault(m => m.Prefab.Descendants().Any(e => (string)e.Attribute("Command.Click") == command));
+        if (movie.Prefab == null)
             Print("Nothing is bound to " + command);
         else
             Call(movie.DataSource, command);

@@ -83,7 +83,7 @@ public static class World
         }
         foreach (XElement e in root.Elements("Party"))
         {
-            MobileParty party = Add(e, new MobileParty { Name = Name(e), LeaderHero = Get<Hero>(e, "leader"), MemberCount = (int)e.Attribute("members"), Morale = (float)e.Attribute("morale"), Behavior = (string)e.Attribute("behavior"), Position = new Vec2((float)e.Attribute("x"), (float)e.Attribute("y")) }, campaign.MobileParties);
+            MobileParty party = Add(e, new MobileParty { Name = Name(e), LeaderHero = Get<Hero>(e, "leader"), MemberCount = (int)e.Attribute("members"), Morale = (float)e.Attribute("morale"), Behavior = (string)e.Attribute("behavior"), Position = new Vec2 { X = (float?)e.Attribute("x") ?? 0, Y = (float?)e.Attribute("y") ?? 0 } }, campaign.MobileParties);
             foreach ((string item, int amount) in Counts(e, "items"))
                 party.Party.ItemRoster.AddToCounts((ItemObject)ids[item], amount);
         }

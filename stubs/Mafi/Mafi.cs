@@ -35,8 +35,6 @@ namespace Mafi.Core.Mods
     /// <summary>What the mod folder's manifest.json says of the mod.</summary>
     public sealed class ModManifest
     {
-        public string Id { get; set; }
-        public string Version { get; set; }
         public string Dll { get; set; }
         public string ModClass { get; set; }
     }

@@ -286,7 +286,7 @@ namespace TaleWorlds.CampaignSystem
 
         public void AddGameMenu(string menuId, string menuText, GameMenu.OnInitDelegate initDelegate, GameOverlays.MenuOverlayType overlay = GameOverlays.MenuOverlayType.None)
         {
-            _campaign.Menus[menuId] = new GameMenu(menuId, new TextObject(menuText), initDelegate);
+            _campaign.Menus[menuId] = new GameMenu(new TextObject(menuText), initDelegate);
         }
 
         public void AddGameMenuOption(string menuId, string optionId, string optionText, GameMenuOption.OnConditionDelegate condition, GameMenuOption.OnConsequenceDelegate consequence, bool isLeave = false, int index = -1)
@@ -353,14 +353,12 @@ namespace TaleWorlds.CampaignSystem.GameMenus
     {
         public delegate void OnInitDelegate(MenuCallbackArgs args);
 
-        public GameMenu(string id, TextObject text, OnInitDelegate init)
+        public GameMenu(TextObject text, OnInitDelegate init)
         {
-            Id = id;
             Text = text;
             Init = init;
         }
 
-        public string Id { get; }
         public TextObject Text { get; }
         public OnInitDelegate Init { get; }
         public readonly List<GameMenuOption> Options = new List<GameMenuOption>();

@@ -32,12 +32,6 @@ namespace TaleWorlds.Library
     {
         public float X;
         public float Y;
-
-        public Vec2(float x, float y)
-        {
-            X = x;
-            Y = y;
-        }
     }
 
     public static class StringExtensions

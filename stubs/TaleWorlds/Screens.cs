@@ -57,37 +57,21 @@ namespace TaleWorlds.Engine.Screens
 
 namespace TaleWorlds.Engine.GauntletUI
 {
-    /// <summary>A movie: a prefab read from a module's GUI/Prefabs, bound to a view model.</summary>
-    public class GauntletMovie
-    {
-        public GauntletMovie(string movieName, XDocument prefab, ViewModel dataSource)
-        {
-            MovieName = movieName;
-            Prefab = prefab;
-            DataSource = dataSource;
-        }
-
-        public string MovieName { get; }
-        public XDocument Prefab { get; }
-        public ViewModel DataSource { get; }
-    }
-
     public class GauntletLayer : Screens.ScreenLayer
     {
         public GauntletLayer(int localOrder, string categoryId = "GauntletLayer")
         {
         }
 
-        public readonly List<GauntletMovie> Movies = new List<GauntletMovie>();
+        /// <summary>The loaded movies: prefabs read from a module's GUI/Prefabs, bound to a view model.</summary>
+        public readonly List<(string MovieName, XDocument Prefab, ViewModel DataSource)> Movies = new List<(string, XDocument, ViewModel)>();
 
-        public GauntletMovie LoadMovie(string movieName, ViewModel dataSource)
+        public void LoadMovie(string movieName, ViewModel dataSource)
         {
             string path = ModuleFolders.All.Select(m => Path.Combine(m, "GUI", "Prefabs", movieName + ".xml")).FirstOrDefault(File.Exists);
             if (path == null)
                 throw new FileNotFoundException("Movie \"" + movieName + "\" is in no loaded module's GUI/Prefabs");
-            GauntletMovie movie = new GauntletMovie(movieName, XDocument.Load(path), dataSource);
-            Movies.Add(movie);
-            return movie;
+            Movies.Add((movieName, XDocument.Load(path), dataSource));
         }
     }
 }
