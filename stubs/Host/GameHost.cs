@@ -158,7 +158,9 @@ public class GameHost
                 Enter(Campaign.Current.Settlements.First(s => s.StringId == words[1]));
             else if (words[0] == "option")
                 ChooseOption(words[1]);
-            else if (words[0] == "stash" && InventoryManager.Stash != null)
+            else if (words[0] == "stash" && InventoryManager.Stash == null)
+                Print("No stash is open");
+            else if (words[0] == "stash")
                 MoveToStash(words[1] == "put", Campaign.Current.Items.First(i => i.StringId == words[2]), int.Parse(words[3]));
             else if (words[0] == "day")
                 PassDay();
