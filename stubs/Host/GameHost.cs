@@ -277,13 +277,15 @@ public class GameHost
         menu.Init?.Invoke(args);
         Print("== " + (args.MenuTitle ?? menu.Text) + " ==");
         Print(menu.Text.ToString());
-        foreach (GameMenuOption option in menu.Options.Where(o => o.Condition == null || o.Condition(new MenuCallbackArgs())))
+        foreach (GameMenuOption option in menu.Options.Where(IsShown))
             Print("  " + option.Id + ": " + option.Text);
     }
 
+    private static bool IsShown(GameMenuOption option) => option.Condition == null || option.Condition(new MenuCallbackArgs());
+
     private void ChooseOption(string id)
     {
-        GameMenuOption option = Campaign.Current.Menus[Campaign.Current.CurrentMenuId].Options.First(o => o.Id == id && (o.Condition == null || o.Condition(new MenuCallbackArgs())));
+        GameMenuOption option = Campaign.Current.Menus[Campaign.Current.CurrentMenuId].Options.First(o => o.Id == id && IsShown(o));
         InventoryManager.Stash = null;
         option.Consequence?.Invoke(new MenuCallbackArgs());
         if (InventoryManager.Stash != null)

@@ -148,22 +148,22 @@ namespace TaleWorlds.SaveSystem
 
         private static object Copy(object value)
         {
+            if (value is ItemRoster roster)
+            {
+                ItemRoster copy = new ItemRoster();
+                copy.AddRange(roster.Select(e => new ItemRosterElement { Item = e.Item, Amount = e.Amount }));
+                return copy;
+            }
             Type type = value?.GetType();
-            if (type == null || type.IsPrimitive || type == typeof(string) || (type.Assembly == typeof(IDataStore).Assembly && !(value is ItemRoster)))
+            if (type == null || type.IsPrimitive || type == typeof(string) || type.Assembly == typeof(IDataStore).Assembly)
                 return value;
-            if (!(value is ItemRoster) && !SaveableTypeDefiner.Defined.Contains(type))
+            if (!SaveableTypeDefiner.Defined.Contains(type))
                 throw new InvalidOperationException("Cannot save " + type + ": no SaveableTypeDefiner defines it");
             if (value is IDictionary dictionary)
             {
                 IDictionary copy = (IDictionary)Activator.CreateInstance(type);
                 foreach (DictionaryEntry entry in dictionary)
                     copy.Add(Copy(entry.Key), Copy(entry.Value));
-                return copy;
-            }
-            if (value is ItemRoster roster)
-            {
-                ItemRoster copy = new ItemRoster();
-                copy.AddRange(roster.Select(e => new ItemRosterElement { Item = e.Item, Amount = e.Amount }));
                 return copy;
             }
             object saved = FormatterServices.GetUninitializedObject(type);
