@@ -14,11 +14,16 @@ namespace WarehouseMod.CampaignBehavior
     class WarehouseCampaignBehavior : TaleWorlds.CampaignSystem.CampaignBehaviorBase
     {
         /// <summary>
-        /// Static storage is shared across behaviour instances and survives loading another save
-        /// unless SyncData replaces it.
+        /// Static storage is shared across behaviour instances; each game start begins it empty and
+        /// loading a save fills it through SyncData.
         /// </summary>
         [SaveableField(1)]
         internal static Dictionary<Town, Warehouse> Warehouses = new Dictionary<Town, Warehouse>();
+
+        public WarehouseCampaignBehavior()
+        {
+            Warehouses = new Dictionary<Town, Warehouse>();
+        }
 
         public override void RegisterEvents()
         {
