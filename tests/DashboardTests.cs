@@ -21,9 +21,10 @@ namespace Tests
         {
             string output = Game.Run("001_Dashboard", "new", "models", "battle",
                 "marry hero_player hero_bjorn", "marry hero_player hero_astrid", "marry hero_bjorn hero_sigrid",
-                "marry hero_bjorn hero_olaf", "marry hero_bjorn hero_template", "marry hero_bjorn hero_gunnar");
+                "marry hero_bjorn hero_olaf", "marry hero_bjorn hero_template", "marry hero_bjorn hero_gunnar",
+                "marry hero_bjorn hero_ingrid", "marry hero_bjorn hero_ulf");
             Assert.Equal(new[] { "Ayla and Astrid: may marry" }, Lines(output, ": may marry"));
-            Assert.Equal(5, Lines(output, ": may not marry").Length);
+            Assert.Equal(7, Lines(output, ": may not marry").Length);
             Assert.Contains("Maternal mortality in labor: 0\n", output);
             Assert.All(Lines(output, "^Effective morale"), l => Assert.EndsWith(": 100", l));
             string rewards = Lines(output, "^Rewards from CustomBattleRewardModel:").Single();

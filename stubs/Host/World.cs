@@ -58,7 +58,7 @@ public static class World
         foreach (XElement e in root.Elements("Clan"))
             Add(e, new Clan { Name = Name(e), InformalName = Name(e), Culture = Get<CultureObject>(e, "culture"), Kingdom = Get<Kingdom>(e, "kingdom"), IsBanditFaction = Is(e, "bandit") }, campaign.Clans);
         foreach (XElement e in root.Elements("Hero"))
-            Add(e, new Hero { Name = Name(e), Clan = Get<Clan>(e, "clan"), Gold = (int)e.Attribute("gold"), IsNoble = Is(e, "noble"), IsNotable = Is(e, "notable"), IsTemplate = Is(e, "template") }, campaign.Heroes);
+            Add(e, new Hero { Name = Name(e), Clan = Get<Clan>(e, "clan"), Gold = (int)e.Attribute("gold"), IsNoble = Is(e, "noble"), IsNotable = Is(e, "notable"), IsTemplate = Is(e, "template"), IsAlive = !Is(e, "dead"), Age = (float?)e.Attribute("age") ?? 30 }, campaign.Heroes);
         foreach (XElement e in root.Elements("Hero"))
             ((Hero)ids[(string)e.Attribute("id")]).Spouse = Get<Hero>(e, "spouse");
         foreach (XElement e in root.Elements("Clan"))

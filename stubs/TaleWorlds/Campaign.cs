@@ -98,6 +98,8 @@ namespace TaleWorlds.CampaignSystem
         public bool IsNoble;
         public bool IsNotable;
         public bool IsTemplate;
+        public bool IsAlive;
+        public float Age;
         public int Gold;
     }
 

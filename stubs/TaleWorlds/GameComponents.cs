@@ -14,9 +14,10 @@ namespace TaleWorlds.CampaignSystem.SandBox.GameComponents
             return firstHero.Clan != secondHero.Clan && IsSuitableForMarriage(firstHero) && IsSuitableForMarriage(secondHero);
         }
 
+        /// <summary>An unmarried noble who is alive and of age (18).</summary>
         public virtual bool IsSuitableForMarriage(Hero maidenOrSuitor)
         {
-            return maidenOrSuitor.Spouse == null && maidenOrSuitor.IsNoble;
+            return maidenOrSuitor.Spouse == null && maidenOrSuitor.IsNoble && maidenOrSuitor.IsAlive && maidenOrSuitor.Age >= 18;
         }
     }
 

@@ -15,12 +15,13 @@ namespace Dashboard.GameModel
 
         public override bool IsSuitableForMarriage(Hero maidenOrSuitor)
         {
-            // Only unmarried nobles who are neither notables nor templates qualify.
+            // Only unmarried nobles who are neither notables nor templates qualify, and only where
+            // the default rules (alive, of age) hold.
             if (!(maidenOrSuitor.Spouse == null && !maidenOrSuitor.IsNotable && maidenOrSuitor.IsNoble) || maidenOrSuitor.IsTemplate)
             {
                 return false;
             }
-            return true;
+            return base.IsSuitableForMarriage(maidenOrSuitor);
         }
     }
 }
