@@ -41,8 +41,7 @@ namespace WarehouseMod
             {
                 if (value == this._warehouseText) return;
                 this._warehouseText = value;
-                // Change notification uses the backing field name, not the property name.
-                OnPropertyChangedWithValue(value, nameof(_warehouseText));
+                OnPropertyChangedWithValue(value, nameof(WarehouseText));
             }
         }
 
@@ -53,7 +52,7 @@ namespace WarehouseMod
             {
                 if (value == this._inputWarehouseStock) return;
                 this._inputWarehouseStock = value;
-                OnPropertyChangedWithValue(value, nameof(_inputWarehouseStock));
+                OnPropertyChangedWithValue(value, nameof(InputWarehouseStock));
             }
         }
 
@@ -64,7 +63,7 @@ namespace WarehouseMod
             {
                 if (value == this._outputWarehouseStock) return;
                 this._outputWarehouseStock = value;
-                OnPropertyChangedWithValue(value, nameof(_outputWarehouseStock));
+                OnPropertyChangedWithValue(value, nameof(OutputWarehouseStock));
             }
         }
     }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using TaleWorlds.CampaignSystem;
 using TaleWorlds.Core;
 using TaleWorlds.ObjectSystem;
@@ -38,25 +40,22 @@ namespace WarehouseMod
         public bool UseForOutput { get; set; }
 
         /// <summary>
-        /// Only the first roster entry per category is counted, so other items of the same category
-        /// are skipped.
+        /// Every roster entry of a category is counted, once however many productions list it.
         /// </summary>
         public int GetInputStock(WorkshopType type)
         {
             int count = 0;
+            HashSet<ItemCategory> counted = new HashSet<ItemCategory>();
 
-            // A category listed by several productions is counted once per listing, e.g. 5 wool in
-            // two productions reports 10.
             foreach (WorkshopType.Production production in type.Productions)
             {
                 foreach ((ItemCategory, int) input in production.Inputs)
                 {
                     ItemCategory category = input.Item1;
-                    int index = this.Wares.FindIndex(x => (x.ItemCategory == category));
 
-                    if (index != -1)
+                    if (counted.Add(category))
                     {
-                        count += this.Wares[index].Amount;
+                        count += this.Wares.Where(x => x.Item.ItemCategory == category).Sum(x => x.Amount);
                     }
                 }
             }
@@ -67,17 +66,17 @@ namespace WarehouseMod
         public int GetOutputStock(WorkshopType type)
         {
             int count = 0;
+            HashSet<ItemCategory> counted = new HashSet<ItemCategory>();
 
             foreach (WorkshopType.Production production in type.Productions)
             {
                 foreach ((ItemCategory, int) output in production.Outputs)
                 {
                     ItemCategory category = output.Item1;
-                    int index = this.Wares.FindIndex(x => (x.ItemCategory == category));
 
-                    if (index != -1)
+                    if (counted.Add(category))
                     {
-                        count += this.Wares[index].Amount;
+                        count += this.Wares.Where(x => x.Item.ItemCategory == category).Sum(x => x.Amount);
                     }
                 }
             }
