@@ -81,30 +81,30 @@ namespace Dashboard
             // least two fortifications and its leader is not the kingdom's ruler.
             foreach (Clan clan in Campaign.Current.Clans)
             {
-                bool flag = false;
+                bool hasTown = false;
                 foreach (Town town in clan.Fortifications)
                 {
                     if (town.IsTown)
                     {
-                        flag = true;
+                        hasTown = true;
                         break;
                     }
                 }
                 // clan.Kingdom is read without a null check, so a clan without a kingdom reaching
                 // this test would throw.
-                if (flag && clan.Fortifications.Count >= 2 && !clan.Leader.Equals(clan.Kingdom.Leader))
+                if (hasTown && clan.Fortifications.Count >= 2 && !clan.Leader.Equals(clan.Kingdom.Leader))
                 {
-                    Kingdom kingdom2 = MBObjectManager.Instance.CreateObject<Kingdom>();
+                    Kingdom kingdom = MBObjectManager.Instance.CreateObject<Kingdom>();
                     // The banner seed comes from the leader's string id, so the same leader always
                     // gets the same random banner.
-                    kingdom2.InitializeKingdom(clan.GetName(), clan.InformalName, clan.Culture,
+                    kingdom.InitializeKingdom(clan.GetName(), clan.InformalName, clan.Culture,
                         Banner.CreateRandomClanBanner(clan.Leader.StringId.GetDeterministicHashCode()),
                         clan.Color, clan.Color2, clan.InitialPosition);
                     // The clan joins before it is set as ruling clan, and the kingdom is
                     // registered last.
-                    ChangeKingdomAction.ApplyByJoinToKingdom(clan, kingdom2, true);
-                    kingdom2.RulingClan = clan;
-                    MBObjectManager.Instance.RegisterObject(kingdom2);
+                    ChangeKingdomAction.ApplyByJoinToKingdom(clan, kingdom, true);
+                    kingdom.RulingClan = clan;
+                    MBObjectManager.Instance.RegisterObject(kingdom);
                 }
             }
 
@@ -132,8 +132,7 @@ namespace Dashboard
                         int step = 0;
                         foreach (Hero h in lords)
                         {
-                            string name = h.Name.ToString();
-                            InformationManager.DisplayMessage(new InformationMessage((name) + "：" + h.Gold.ToString()));
+                            InformationManager.DisplayMessage(new InformationMessage(h.Name.ToString() + "：" + h.Gold.ToString()));
                             if (++step > 9)
                                 break;
                         }
@@ -146,7 +145,7 @@ namespace Dashboard
                         var kingdoms = Kingdom.All.OrderByDescending(king => king.Stances.Where(sl => sl.IsAtWar && !sl.Faction2.IsBanditFaction).Count());
                         foreach (Kingdom kingdom in kingdoms)
                         {
-                            InformationManager.DisplayMessage(new InformationMessage((kingdom.Name).ToString() + "：" + kingdom.Stances.Where(sl => sl.IsAtWar && !sl.Faction2.IsBanditFaction).Count().ToString()));
+                            InformationManager.DisplayMessage(new InformationMessage(kingdom.Name.ToString() + "：" + kingdom.Stances.Where(sl => sl.IsAtWar && !sl.Faction2.IsBanditFaction).Count().ToString()));
                         }
                     }
                 }
