@@ -12,14 +12,14 @@ namespace Dashboard.Patch
         /// </summary>
         [HarmonyPrefix]
         [HarmonyPatch("Panic")]
-        public static bool Prefix1()
+        public static bool PanicPrefix()
         {
             return false;
         }
 
         [HarmonyPrefix]
         [HarmonyPatch("Retreat")]
-        public static bool Prefix2()
+        public static bool RetreatPrefix()
         {
             return false;
         }

@@ -19,8 +19,7 @@ namespace Dashboard.Patch
                 if (__instance.Party.LeaderHero.Clan != null && __instance.Party.LeaderHero.Clan.Kingdom != null && __instance.Party.LeaderHero.Clan.Kingdom.Leader == __instance.Party.LeaderHero)
                 {
                    
-                    TextObject TextObject1 = GameTexts.FindText("str_faction_ruler_term_in_speech", __instance.Party.LeaderHero.Culture.StringId);
-                    string monarchRank = TextObject1.ToString() + "·";
+                    string monarchRank = GameTexts.FindText("str_faction_ruler_term_in_speech", __instance.Party.LeaderHero.Culture.StringId).ToString() + "·";
                     // The Contains check keeps repeated refreshes from stacking the prefix, e.g.
                     // "King·Name" stays as it is.
                     __instance.FullName = __instance.FullName.Contains(monarchRank) ? __instance.FullName : monarchRank + __instance.FullName;
@@ -28,8 +27,7 @@ namespace Dashboard.Patch
                 else if (__instance.Party.LeaderHero.Clan != null && __instance.Party.LeaderHero.Clan.Leader == __instance.Party.LeaderHero)
                 {
                    
-                    TextObject TextObject2 = new TextObject("{=pqfz386V}Clan Leader", null);
-                    string clanLeader = TextObject2.ToString() + "·";
+                    string clanLeader = new TextObject("{=pqfz386V}Clan Leader", null).ToString() + "·";
                     __instance.FullName = __instance.FullName.Contains(clanLeader) ? __instance.FullName : clanLeader + __instance.FullName;
                 }
             }
