@@ -16,29 +16,25 @@ namespace Dashboard.GameModel
         //个人关系
         public override int GetPlayerGainedRelationAmount(MapEvent mapEvent, Hero hero)
         {
-            int playerGainedRelationAmount = base.GetPlayerGainedRelationAmount(mapEvent, hero);
-            return playerGainedRelationAmount;
+            return base.GetPlayerGainedRelationAmount(mapEvent, hero);
         }
 
         //荣耀
         public override float CalculateRenownGain(PartyBase party, float renownValueOfBattle, float contributionShare, StatExplainer explanation = null)
         {
-            float renownGain = base.CalculateRenownGain(party, renownValueOfBattle, contributionShare, explanation);
-            return renownGain;
+            return base.CalculateRenownGain(party, renownValueOfBattle, contributionShare, explanation);
         }
 
         //影响力
         public override float CalculateInfluenceGain(PartyBase party, float influenceValueOfBattle, float contributionShare, StatExplainer explanation = null)
         {
-            float influenceGain = base.CalculateInfluenceGain(party, influenceValueOfBattle, contributionShare, explanation);
-            return influenceGain;
+            return base.CalculateInfluenceGain(party, influenceValueOfBattle, contributionShare, explanation);
         }
 
         //属下部队士气
         public override float CalculateMoraleGainVictory(float renownValueOfBattle, float contributionShare, StatExplainer explanation = null)
         {
-            float moraleGain = base.CalculateMoraleGainVictory(renownValueOfBattle, contributionShare, explanation);
-            return moraleGain;
+            return base.CalculateMoraleGainVictory(renownValueOfBattle, contributionShare, explanation);
         }
 
         /// <summary>
@@ -46,15 +42,13 @@ namespace Dashboard.GameModel
         /// </summary>
         public override int CalculateGoldLossAfterDefeat(Hero partyLeaderHero)
         {
-            int goldLoss = base.CalculateGoldLossAfterDefeat(partyLeaderHero);
-            return goldLoss;
+            return base.CalculateGoldLossAfterDefeat(partyLeaderHero);
         }
 
         //战利品
         public override EquipmentElement GetLootedItemFromTroop(CharacterObject character, float targetValue)
         {
-            EquipmentElement equipmentElement = base.GetLootedItemFromTroop(character, targetValue);
-            return equipmentElement;
+            return base.GetLootedItemFromTroop(character, targetValue);
         }
     }
 }
