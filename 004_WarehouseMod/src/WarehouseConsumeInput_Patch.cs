@@ -30,7 +30,7 @@ namespace WarehouseMod
             }
 
             // Check if item type exists in the inventory
-            int warehouseIndex = warehouse.Wares.FindIndex(x => (x.ItemCategory == productionInput));
+            int warehouseIndex = warehouse.Wares.FindIndex(x => x.ItemCategory == productionInput);
 
             // Not using the item? Skip it
             if (warehouseIndex < 0)
@@ -42,7 +42,7 @@ namespace WarehouseMod
             if (warehouse.Wares[warehouseIndex].Amount <= 0)
             {
                 // Find the first matching item in the settlement inventory
-                int settlementIndex = town.Owner.ItemRoster.FindIndex(x => (x.ItemCategory == productionInput));
+                int settlementIndex = town.Owner.ItemRoster.FindIndex(x => x.ItemCategory == productionInput);
 
                 // Found item?
                 if (settlementIndex >= 0)

@@ -68,7 +68,7 @@ namespace WarehouseMod.CampaignBehavior
         private static bool HasAnyWorkshops(MenuCallbackArgs args)
         {
             args.optionLeaveType = GameMenuOption.LeaveType.Submenu;
-            return Settlement.CurrentSettlement.GetComponent<Town>().Workshops.Any(x => (x.Owner == Hero.MainHero));
+            return Settlement.CurrentSettlement.GetComponent<Town>().Workshops.Any(x => x.Owner == Hero.MainHero);
         }
 
         private static bool TradeCondition(MenuCallbackArgs args)
